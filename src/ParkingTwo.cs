@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class ParkingTwo : MonoBehaviour {
+
+	// Use this for initialization
+
+	public static bool park2 = false;
+
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	/// <summary>
+	/// The flag is static, so every ParkingTwo instance shares it. It is set on each physics step
+	/// while any Player-tagged collider stays inside.
+	/// </summary>
+	void OnTriggerStay (Collider col) {
+		
+		if (col.gameObject.tag == "Player") {
+			park2 = true;
+		}
+	}
+	
+	void OnTriggerExit(Collider col)
+	{
+		if (col.gameObject.tag == "Player") {
+			park2 = false;
+		}
+	}
+
+
+
+
+
+}
