@@ -107,9 +107,10 @@ public class GameController : MonoBehaviour {
 		if(col.gameObject.tag == "Enemy")
 		{
 			health -= 100;
-			// From a full bar, five enemy hits at 0.2 each reach 0 and fail the level.
+			// From a full bar, five enemy hits at 0.2 each empty it and fail the level. In floats
+			// five steps leave about 3e-8, so less than half a step counts as empty.
 			damage.fillAmount -= 0.2f;
-			if(damage.fillAmount <= 0)
+			if(damage.fillAmount < 0.1f)
 			{
                 	Popwindows.instance.LevelFail();
 			}
