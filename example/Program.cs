@@ -146,6 +146,7 @@ public static class Program {
 		var courier = game.Boy.AddComponent<idlescript> ();
 		courier.hand = Make ("hand", game.Boy);
 		courier.partical = Make ("partical", game.Boy, false);
+		// The prefab stays out of the scene until GameController instantiates it.
 		Engine.objects.RemoveAll (g => g == game.Boy || g.transform.parent == game.Boy.transform);
 		Make ("Pizza", tag: "Pizza");
 		Make ("ParkingOne").AddComponent<ParkingOne> ();
