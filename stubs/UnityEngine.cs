@@ -236,7 +236,7 @@ namespace UnityEngine {
 			foreach (var g in objects.ToArray ()) Object.Destroy (g);
 			scene = name;
 			build ();
-			Awake (objects.ToArray ());
+			Awake (objects);
 		}
 
 		internal static void Awake (IEnumerable<GameObject> gs) {
