@@ -34,7 +34,7 @@ public static class Program {
 				Application.LoadLevel (w [1]);
 				break;
 			case "click":
-				var c = Engine.Live ().SelectMany (g => g.components).FirstOrDefault (k => k.GetType ().Name == w [1]);
+				var c = GameObject.FindObjectOfType (Type.GetType (w [1]));
 				if (c?.GetType ().GetMethod (w [2]) == null) Console.WriteLine ("no " + w [1] + "." + w [2]);
 				else Engine.Call (c, w [2]);
 				break;

@@ -134,9 +134,10 @@ public class GameController : MonoBehaviour {
 	public int	 randno(){
 		int num = 0;
 		num = Random.Range (0, parkings.Length);
-		// Keeps the new spot different from the current one, including index 0 at start.
-		if (num == ActiveNo) {
-			randno();
+		// Picks a live spot other than the current one (index 0 at start) while there is one.
+		if (num == ActiveNo || parkings [num] == null) {
+			if (System.Array.Exists (parkings, p => p != null && p != parkings [ActiveNo]))
+				randno();
 		}else {
 			ActiveNo=num;
 		}

@@ -229,10 +229,7 @@ namespace UnityEngine {
 		static MonoBehaviour[] Behaviours (IEnumerable<GameObject> gs) => gs.SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToArray ();
 
 		internal static void Load (string name) {
-			if (!scenes.TryGetValue (name, out var build)) {
-				Console.WriteLine ("no scene " + name);
-				return;
-			}
+			var build = scenes [name];
 			foreach (var g in objects.ToArray ()) Object.Destroy (g);
 			scene = name;
 			build ();

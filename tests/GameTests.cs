@@ -172,6 +172,14 @@ public class GameTests {
 		Run ("click GameController Nexttarget");
 		Assert.Equal ((1, RigidbodyConstraints.None), (Game.PizzaDelivered, Game.GetComponent<Rigidbody> ().constraints));
 		Assert.True (spot == null && Engine.Live ().Contains (Game.parkings [Game.ActiveNo]));
+		var next = "click GameController Nexttarget";
+		for (var i = 0; i < 9; i++) {
+			Run ("load Level 2", "frames 1", next, next, next);
+			Assert.Equal (new [] { Game.parkings [Game.ActiveNo] }, Game.parkings.Where (p => p != null));
+		}
+		Game.parkings = Game.parkings.Take (1).ToArray ();
+		Game.ActiveNo = 0;
+		Assert.Equal (0, Game.randno ());
 	}
 
 	[Fact]
