@@ -132,8 +132,7 @@ public class GameController : MonoBehaviour {
 	 }
 
 	public int	 randno(){
-		int num = 0;
-		num = Random.Range (0, parkings.Length);
+		int num = Random.Range (0, parkings.Length);
 		// Picks a live spot other than the current one (index 0 at start) while there is one.
 		if (num == ActiveNo || parkings [num] == null) {
 			if (System.Array.Exists (parkings, p => p != null && p != parkings [ActiveNo]))

@@ -69,8 +69,7 @@ public class inAppPurchase : MonoBehaviour {
 	public void Select()
 	{
 		// The chosen car is saved under its object name.
-		string key = Players [next].name.ToString ();
-		PlayerPrefs.SetString ("PlayerCar", key);
+		PlayerPrefs.SetString ("PlayerCar", Players [next].name);
 		Application.LoadLevel ("LevelSelect");
 	}
 
@@ -86,16 +85,12 @@ public class inAppPurchase : MonoBehaviour {
 	public void BuyNow()
 	{
 		if (Players [next].name == "Car_2" && PlayerPrefs.GetInt ("PlayerScore") >= 2000) {
-			int score = PlayerPrefs.GetInt ("PlayerScore");
-			score = score - 2000;
-			PlayerPrefs.SetInt ("PlayerScore", score);
+			PlayerPrefs.SetInt ("PlayerScore", PlayerPrefs.GetInt ("PlayerScore") - 2000);
 			PlayerPrefs.SetInt ("Car_2", 1);
 			Buywindow.SetActive (false);
 			Players [next].GetComponent<isItemPurchased> ().isItemBuy = true;
 		} else if (Players [next].name == "Car_3" && PlayerPrefs.GetInt ("PlayerScore") >= 6000) {
-			int score = PlayerPrefs.GetInt ("PlayerScore");
-			score = score - 6000;
-			PlayerPrefs.SetInt ("PlayerScore", score);
+			PlayerPrefs.SetInt ("PlayerScore", PlayerPrefs.GetInt ("PlayerScore") - 6000);
 			PlayerPrefs.SetInt ("Car_3", 1);
 			Buywindow.SetActive (false);
 			Players [next].GetComponent<isItemPurchased> ().isItemBuy = true;
