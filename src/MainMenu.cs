@@ -29,7 +29,6 @@ public class MainMenu : MonoBehaviour {
 
 		Exit.SetActive (false);
 		Rate.SetActive (false);
-		Rate.SetActive (false);
 
 
 		if (instance == null) {
