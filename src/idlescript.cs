@@ -42,7 +42,7 @@ public class idlescript : MonoBehaviour {
 	/// </summary>
 	public void Take(){
 		pizza.transform.SetParent (hand.transform);
-		pizza.transform.localPosition = new Vector3 (0f, 0f, 0f);
+		pizza.transform.localPosition = Vector3.zero;
 		pizza.transform.rotation = Quaternion.identity;
 		partical.SetActive (true);
 
